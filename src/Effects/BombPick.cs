@@ -5,6 +5,7 @@ using System.Linq;
 using HarmonyLib;
 using InControl;
 using Photon.Pun;
+using StinkyCards.Cards;
 using UnboundLib;
 using UnboundLib.Networking;
 using UnityEngine;

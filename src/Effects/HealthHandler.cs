@@ -57,6 +57,34 @@ namespace StinkyCards.Effects
         }
     }
 
+    [HarmonyPatch(typeof(HealthHandler), nameof(HealthHandler.DoDamage))]
+    internal static class HealthHandler_DoDamage_HitterPatch
+    {
+        private static void Prefix(HealthHandler __instance, ref Vector2 damage, Player damagingPlayer)
+        {
+            if (damagingPlayer == null)
+            {
+                return;
+            }
+
+            var data = __instance.GetComponent<CharacterData>();
+
+            // Giant Slayer: the hit grows by the target's max health over the holder's, when that is above 1.
+            float ratio = data.maxHealth / damagingPlayer.data.maxHealth;
+            if (ratio > 1f && damagingPlayer.GetComponent<Cards.GiantSlayerEffect>() != null)
+            {
+                damage *= ratio;
+            }
+
+            // Executioner: a hit that would leave the target alive under 25% of its max health takes all of it.
+            float left = data.health - damage.magnitude;
+            if (left > 0f && left < Cards.Executioner.Threshold * data.maxHealth && damagingPlayer.GetComponent<Cards.ExecutionerEffect>() != null)
+            {
+                damage = damage.normalized * data.maxHealth;
+            }
+        }
+    }
+
     [HarmonyPatch(typeof(HealthHandler), "RPCA_Die")]
     internal static class HealthHandler_RPCA_Die_Patch
     {
