@@ -473,6 +473,7 @@ namespace UnityEngine
         public TextureWrapMode wrapMode;
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { this.width = width; this.height = height; }
         public void SetPixels32(Color32[] colors) => pixels = colors;
+        public Color32[] GetPixels32() => pixels;
         public void Apply() { }
     }
 

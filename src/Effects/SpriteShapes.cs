@@ -14,12 +14,19 @@ namespace StinkyCards.Effects
         /// fades before the texture edge.
         /// </summary>
         public static Sprite Ring => ring ?? (ring = Make(128, d => Band(d, 0.78f, 0.95f)));
-        public static Sprite Blob => blob ?? (blob = Make(128, d => 1f - Mathf.SmoothStep(0.75f, 1f, d)));
+        public static Sprite Blob => blob ?? (blob = Make(128, d => 1f - Ramp(0.75f, 1f, d)));
 
         // Anti-aliased annulus, radii in normalized distance (0 center .. 1 edge).
         private static float Band(float d, float inner, float outer)
         {
-            return Mathf.SmoothStep(inner - 0.12f, inner, d) * (1f - Mathf.SmoothStep(outer, outer + 0.05f, d));
+            return Ramp(inner - 0.12f, inner, d) * (1f - Ramp(outer, outer + 0.05f, d));
+        }
+
+        // Eases from 0 to 1 as d goes from one radius to the other. Mathf.SmoothStep eases between
+        // two values by t, so d is first made a 0..1 fraction of the way between the radii.
+        private static float Ramp(float from, float to, float d)
+        {
+            return Mathf.SmoothStep(0f, 1f, (d - from) / (to - from));
         }
 
         private static Sprite Make(int size, Func<float, float> alpha)
