@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Photon.Pun
 {
-    public enum RpcTarget { All, Others, MasterClient }
+    public enum RpcTarget { All }
 
     public static class PhotonNetwork
     {
