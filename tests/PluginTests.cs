@@ -34,6 +34,9 @@ public class PluginTests
             Assert.Equal((1100, 865), (texture.width, texture.height));
             Assert.Equal(new Vector2(1100f, 865f), ((RectTransform) card.cardArt.transform).sizeDelta);
         }
+        // Rebuilding a card's art hands back the one object for its name.
+        var getArt = typeof(StinkyCardsPlugin).Assembly.GetType("StinkyCards.Effects.CardArt").GetMethod("Get");
+        Assert.Same(cards["Ghost Rounds"].cardArt, getArt.Invoke(null, new object[] { "GhostRounds" }));
 
         Assert.Contains(StinkyCardsPlugin.ModId, Unbound.Handshakes.Keys);
         Assert.Contains(StinkyCardsPlugin.ModName, Unbound.Credits.Keys);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,9 +13,15 @@ namespace StinkyCards.Effects
         private const float ArtWidth = 1100f;
         private const float ArtHeight = 865f;
         private const int ArtLayer = 10;
+        private static readonly Dictionary<string, GameObject> Loaded = new Dictionary<string, GameObject>();
 
         public static GameObject Get(string name)
         {
+            if (Loaded.TryGetValue(name, out var loaded) && loaded != null)
+            {
+                return loaded;
+            }
+
             // The resource name must match the embedded file exactly. A missing file gives a
             // warning and a null result, not an exception.
             var png = ReadResource($"StinkyCards.art.{name}.png");
@@ -49,6 +56,7 @@ namespace StinkyCards.Effects
             // The art never takes clicks meant for the card under it.
             image.raycastTarget = false;
 
+            Loaded[name] = art;
             return art;
         }
 
