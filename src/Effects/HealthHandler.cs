@@ -41,16 +41,16 @@ namespace StinkyCards.Effects
             // player heals 10.
             var dot = damage.normalized.x * facing;
 
-            if (dot > 0.3f) // hit from behind: the player heals instead
+            if (dot > Cards.DroppedTheSoap.SideThreshold) // hit from behind: the player heals instead
             {
                 __instance.Heal(damage.magnitude);
                 return false;
             }
 
-            if (dot < -0.3f) // hit from the front: critical hit
+            if (dot < -Cards.DroppedTheSoap.SideThreshold) // hit from the front: critical hit
             {
                 // Hits between -0.3 and 0.3, roughly from above or below, pass through unchanged.
-                damage *= 2f;
+                damage *= Cards.DroppedTheSoap.FrontDamageMultiplier;
             }
 
             return true;
