@@ -69,11 +69,11 @@ namespace StinkyCards.Cards
             go.transform.localScale *= Scale * Mathf.Pow(2f, Stacks - 1);
             VanillaFx.Tint(go, new Color(0.62f, 0.60f, 0.12f), new Color(0.70f, 0.66f, 0.18f), new Color(0.55f, 0.50f, 0.05f));
             // This expects the cloud prefab to have an Explosion on its root.
-            var ring = go.GetComponent<Explosion>();
-            ring.ignoreTeam = true;
-            ring.scaleDmg = false;
+            var explosion = go.GetComponent<Explosion>();
+            explosion.ignoreTeam = true;
+            explosion.scaleDmg = false;
             // Damage per tick is 4 with one copy, 6 with two and 8 with three.
-            ring.damage = DamagePerTick + DamagePerTickPerExtraStack * (Stacks - 1);
+            explosion.damage = DamagePerTick + DamagePerTickPerExtraStack * (Stacks - 1);
             VanillaFx.Activate(go);
         }
     }

@@ -71,21 +71,21 @@ namespace StinkyCards.Cards
             // Bigger, slower puffs so the fog fills its larger area.
             foreach (var ps in go.GetComponentsInChildren<ParticleSystem>(true))
             {
-                var ma = ps.main;
+                var main = ps.main;
                 // Puffs start 1.4× larger and move at half speed, on top of the object scale
                 // above.
-                ma.startSizeMultiplier *= 1.4f;
-                ma.startSpeedMultiplier *= 0.5f;
+                main.startSizeMultiplier *= 1.4f;
+                main.startSpeedMultiplier *= 0.5f;
             }
 
-            var exp = go.GetComponent<Explosion>();
-            exp.ignoreTeam = true;
+            var explosion = go.GetComponent<Explosion>();
+            explosion.ignoreTeam = true;
             // Zero damage makes the fog slow only, never hurt.
-            exp.damage = 0f;
+            explosion.damage = 0f;
             // The slow stays at 0.6 per tick however many copies are held.
-            exp.slow = SlowPerTick;
-            exp.fastSlow = false;
-            exp.scaleSlow = false;
+            explosion.slow = SlowPerTick;
+            explosion.fastSlow = false;
+            explosion.scaleSlow = false;
             // Activated last, so every setting above is in place before the fog runs.
             VanillaFx.Activate(go);
         }

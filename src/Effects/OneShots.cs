@@ -145,11 +145,11 @@ namespace StinkyCards.Effects
             }
             else
             {
-                var next = candidates[UnityEngine.Random.Range(0, candidates.Count)];
+                var partner = candidates[UnityEngine.Random.Range(0, candidates.Count)];
                 // The chancer takes the opponent's whole hand. The opponent gets the chancer's
                 // hand without the Chance.
-                hands[chancer] = next.data.currentCards.ToList();
-                hands[next] = own;
+                hands[chancer] = partner.data.currentCards.ToList();
+                hands[partner] = own;
             }
 
             yield return SetHands(hands);
